@@ -1,0 +1,53 @@
+using UnityEngine;
+
+[System.Serializable]
+public class ScreenManagerCamera : MonoBehaviour {
+	Camera itsCamera;
+	Rect itsCameraRect;
+	Rect itsBaseRect;
+	float itsAspectScale;
+
+	public void Awake() {
+		itsCamera = GetComponent<Camera>();
+		itsCameraRect = itsCamera.rect;
+		itsBaseRect = itsCameraRect;
+	}
+
+	public void Start ()  {
+		itsAspectScale = ScreenManager.GetAspectScale();
+		ChangeAspect(itsAspectScale);
+	}
+
+	public void ChangeRect(Rect theValue) {
+		itsBaseRect = theValue;
+		ChangeAspect(itsAspectScale);
+	}
+
+	public void ChangeAspect(float theScale) {
+		itsAspectScale = theScale;
+		if (itsAspectScale == 1) {
+			itsCameraRect = itsBaseRect;
+		} else {
+			if (itsAspectScale < 1) {
+				itsCameraRect.x = 0;
+				itsCameraRect.width = 1;
+				itsCameraRect.height = itsAspectScale;
+				itsCameraRect.y = (1 - itsCameraRect.height) / 2;
+			} else {
+				itsCameraRect.y = 0;
+				itsCameraRect.height = 1;
+				itsCameraRect.width = 1 / itsAspectScale;
+				itsCameraRect.x = (1 - itsCameraRect.width) / 2;
+			}
+
+			if (itsBaseRect != new Rect(0, 0, 1, 1)) {
+				itsCameraRect.x = itsCameraRect.x + itsBaseRect.x * itsCameraRect.width;
+				itsCameraRect.y = itsCameraRect.y + itsBaseRect.y * itsCameraRect.height;
+				itsCameraRect.width = itsCameraRect.width * itsBaseRect.width;
+				itsCameraRect.height = itsCameraRect.height * itsBaseRect.height;
+			}
+		}
+
+		itsCamera.rect = itsCameraRect;
+	}
+}
