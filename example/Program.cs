@@ -6,7 +6,6 @@ using System.Threading;
 using UnityEngine;
 
 Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
-Console.OutputEncoding = System.Text.Encoding.UTF8;
 Scene.Load();
 Engine.Frame();
 Print();
@@ -20,7 +19,6 @@ while (!Engine.HasQuit && (line = Console.ReadLine()) != null)
 	{
 		case "click" when w.Length == 3:
 			Engine.Click(float.Parse(w[1]), float.Parse(w[2]));
-			Input.mousePosition = new Vector3(float.Parse(w[1]), Screen.height - float.Parse(w[2]), 0);
 			Engine.Frame();
 			break;
 		case "piece" when w.Length == 3:

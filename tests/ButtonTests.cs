@@ -36,7 +36,7 @@ public class ButtonTests : GameTest
 		Assert.True(Scene.Game.InquireGameReady());
 		Press(Scene.Piece(2, 0));
 		Scene.Wait(1);
-		Assert.Equal("xxoxox\nooxoxo\nxxoxox\nooxoxo\nxxoxox\n.xoxox", Scene.Board());
+		Assert.Equal(AfterMove, Scene.Board());
 	}
 
 	[Fact]

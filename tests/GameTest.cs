@@ -10,6 +10,8 @@ using Xunit;
 public abstract class GameTest
 {
 	protected const string Checkerboard = "oxoxox\nxoxoxo\noxoxox\nxoxoxo\noxoxox\nxoxoxo";
+	// After the first move, on the piece in the bottom left corner.
+	protected const string AfterMove = "xxoxox\nooxoxo\nxxoxox\nooxoxo\nxxoxox\n.xoxox";
 
 	protected GameTest() : this("UsetSetPlayer1=0") { }
 

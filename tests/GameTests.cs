@@ -3,8 +3,6 @@ using Xunit;
 
 public class GameTests : GameTest
 {
-	const string AfterMove = "xxoxox\nooxoxo\nxxoxox\nooxoxo\nxxoxox\n.xoxox";
-
 	[Fact]
 	public void GameStartsFromTheCheckerboard()
 	{

@@ -29,7 +29,6 @@ namespace UnityEngine
 			double cos = (a.x * b.x + a.y * b.y + a.z * b.z) / Math.Sqrt((a.x * a.x + a.y * a.y + a.z * a.z) * (b.x * b.x + b.y * b.y + b.z * b.z));
 			return (float) (Math.Acos(Math.Clamp(cos, -1, 1)) * 180 / Math.PI);
 		}
-		public override string ToString() => $"({x:0.##}, {y:0.##}, {z:0.##})";
 	}
 
 	public struct Quaternion
