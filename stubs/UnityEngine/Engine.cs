@@ -149,6 +149,7 @@ namespace UnityEngine
 			itsReleased = false;
 			foreach (var b in Behaviours().Where(b => b.started).ToList())
 				if (b) Call(b, "Update");
+			// A small tolerance, so that a wait of n steps takes n frames in spite of float rounding.
 			foreach (var r in itsRoutines.ToList())
 				if (r.frame <= itsFrame && r.time <= Time.time + 0.0001f)
 					Advance(r);
@@ -204,7 +205,7 @@ namespace UnityEngine
 
 		static void Advance(Routine r)
 		{
-			if (!r.owner || !r.body.MoveNext())
+			if (!r.body.MoveNext())
 			{
 				itsRoutines.Remove(r);
 				return;
