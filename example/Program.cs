@@ -22,10 +22,10 @@ while (!Engine.HasQuit && (line = Console.ReadLine()) != null)
 			Engine.Frame();
 			break;
 		case "piece" when w.Length == 3:
-			Press(Scene.Piece(int.Parse(w[1]), int.Parse(w[2])));
+			Scene.Press(Scene.Piece(int.Parse(w[1]), int.Parse(w[2])));
 			break;
 		case "selector" when w.Length == 2:
-			Press(Scene.Selector(int.Parse(w[1])));
+			Scene.Press(Scene.Selector(int.Parse(w[1])));
 			break;
 		case "knob" when w.Length >= 2:
 			Input.shift = w.Length > 2 && w[2] == "shift";
@@ -54,13 +54,6 @@ while (!Engine.HasQuit && (line = Console.ReadLine()) != null)
 			continue;
 	}
 	Print();
-}
-
-static void Press(Component target)
-{
-	Engine.Press(target?.gameObject);
-	Engine.Release();
-	Engine.Frame();
 }
 
 static void Print()

@@ -112,6 +112,14 @@ public static class Scene
 
 	public static T Find<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectsOfType<T>().FirstOrDefault();
 
+	// Mouse down and up on an object in one frame.
+	public static void Press(Component target)
+	{
+		Engine.Press(target?.gameObject);
+		Engine.Release();
+		Engine.Frame();
+	}
+
 	public static void Wait(float seconds)
 	{
 		for (int n = Mathf.RoundToInt(seconds / Engine.Step); n > 0 && !Engine.HasQuit; n--)

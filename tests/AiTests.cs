@@ -29,7 +29,7 @@ public class AiTests : GameTest
 		Assert.Equal(3, Value(1), 2);
 		Assert.Single(Object.FindObjectsOfType<AiPlayer3>());
 
-		Press(Scene.Selector(0));
+		Scene.Press(Scene.Selector(0));
 		Scene.Wait(0.05f);
 		Assert.NotEqual(0, Value(0), 2);
 		Scene.Wait(0.5f);
@@ -40,7 +40,7 @@ public class AiTests : GameTest
 		Scene.Wait(0.2f);
 		for (int value = 1; value <= 5; value++)
 		{
-			Press(Scene.Selector(0));
+			Scene.Press(Scene.Selector(0));
 			Scene.Wait(0.6f);
 			Assert.Equal(value % 4, Value(0), 2);
 		}

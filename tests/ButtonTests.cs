@@ -18,7 +18,7 @@ public class ButtonTests : GameTest
 	{
 		Assert.True(Drew("button itsQuitButtonStyle") && Drew("button itsHelpButtonStyle") && Drew("button itsAbortButtonStyle"));
 		Assert.True(Drew("texture itsStartButtonDsPicture"));
-		Press(Scene.Piece(0, 0));
+		Scene.Press(Scene.Piece(0, 0));
 		Scene.Wait(0.1f);
 		Assert.DoesNotContain(Engine.Drawn, d => d.StartsWith("button"));
 		Scene.Wait(1.5f);
@@ -30,11 +30,11 @@ public class ButtonTests : GameTest
 	[Fact]
 	public void AbortStopsTheGameWhereItStands()
 	{
-		Press(Scene.Piece(0, 0));
+		Scene.Press(Scene.Piece(0, 0));
 		Scene.Wait(1.5f);
 		Abort();
 		Assert.True(Scene.Game.InquireGameReady());
-		Press(Scene.Piece(2, 0));
+		Scene.Press(Scene.Piece(2, 0));
 		Scene.Wait(1);
 		Assert.Equal(AfterMove, Scene.Board());
 	}
@@ -42,7 +42,7 @@ public class ButtonTests : GameTest
 	[Fact]
 	public void StartClearsTheBoardAndStartsANewGame()
 	{
-		Press(Scene.Piece(0, 0));
+		Scene.Press(Scene.Piece(0, 0));
 		Scene.Wait(1.5f);
 		Abort();
 		Click(670, 518);

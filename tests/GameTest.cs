@@ -30,13 +30,6 @@ public abstract class GameTest
 		Scene.Wait(0.1f);
 	}
 
-	protected static void Press(Component target)
-	{
-		Engine.Press(target.gameObject);
-		Engine.Release();
-		Engine.Frame();
-	}
-
 	protected static void Click(float x, float y)
 	{
 		Engine.Click(x, y);

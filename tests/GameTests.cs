@@ -18,7 +18,7 @@ public class GameTests : GameTest
 	[Fact]
 	public void AMoveHidesThePieceFlipsItsRowAndColumnAndPassesTheTurn()
 	{
-		Press(Scene.Piece(0, 0));
+		Scene.Press(Scene.Piece(0, 0));
 		Scene.Wait(1.5f);
 		Assert.Equal(AfterMove, Scene.Board());
 		Assert.True(Drew("texture itsTurnDisp1bPicture") && Drew("texture itsTurnDisp0aPicture"));
@@ -29,7 +29,7 @@ public class GameTests : GameTest
 	public void FlipsRunOutwardOneAfterAnotherAndPassOverHiddenPlaces()
 	{
 		Scene.Piece(2, 0).HidePiece();
-		Press(Scene.Piece(0, 0));
+		Scene.Press(Scene.Piece(0, 0));
 		Scene.Wait(0.15f);
 		Assert.Equal(".x.oxo", Scene.Board()[^6..]);
 		Scene.Wait(1);
@@ -39,11 +39,11 @@ public class GameTests : GameTest
 	[Fact]
 	public void OnlyTheSideToMoveMovesAndNotWhilePiecesTurn()
 	{
-		Press(Scene.Piece(1, 0));
+		Scene.Press(Scene.Piece(1, 0));
 		Scene.Wait(0.5f);
 		Assert.Equal(Checkerboard, Scene.Board());
-		Press(Scene.Piece(0, 0));
-		Press(Scene.Piece(2, 2));
+		Scene.Press(Scene.Piece(0, 0));
+		Scene.Press(Scene.Piece(2, 2));
 		Scene.Wait(1.5f);
 		Assert.Equal(AfterMove, Scene.Board());
 	}
@@ -54,7 +54,7 @@ public class GameTests : GameTest
 	public void TheGameEndsWhenAColourIsGoneAndItsSideWins(char left, float needle, string winner)
 	{
 		Setup((0, 0, 'x'), (1, 1, left));
-		Press(Scene.Piece(0, 0));
+		Scene.Press(Scene.Piece(0, 0));
 		Scene.Wait(1.5f);
 		Assert.True(Scene.Game.InquireGameReady());
 		Assert.True(Drew("button itsStartButtonStyle") && Drew("texture itsAbortButtonDsPicture"));
