@@ -338,8 +338,6 @@ public class GameMasterController : MonoBehaviour
 	
 	private IEnumerator BusyTestSequence()
 	{
-		int		theIndexT;
-		GamePieceMotor	theGamePieceMotor = null;
 		bool	theTestFlag;
 		int		theTestCount0;
 		int		theTestCount1;
@@ -351,9 +349,8 @@ public class GameMasterController : MonoBehaviour
 		while (theTestFlag)
 		{
 			theTestFlag = false;
-			foreach (var obj in itsGameTable)
+			foreach (GamePieceMotor theGamePieceMotor in itsGameTable)
 			{
-				theGamePieceMotor = (GamePieceMotor) obj;
 				if (theGamePieceMotor.GetStatus() == 2)
 				{
 					theTestFlag = true;
@@ -364,9 +361,8 @@ public class GameMasterController : MonoBehaviour
 		
 		theTestCount0 = 0;
 		theTestCount1 = 0;
-		foreach (var obj in itsGameTable)
+		foreach (GamePieceMotor theGamePieceMotor in itsGameTable)
 		{
-			theGamePieceMotor = (GamePieceMotor) obj;
 			if (theGamePieceMotor.GetStatus() > 0)
 			{
 				if (theGamePieceMotor.GetDirection() == 0)
