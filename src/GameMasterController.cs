@@ -197,9 +197,9 @@ public class GameMasterController : MonoBehaviour
 	{
 		Transform	aTransform;
 		GameObject	aGameObject;
-		GamePieceMotor	aGamePieceMotor;
-		GamePieceMotor	aGamePieceMotorU;
+		GamePieceMotor	aGamePieceMotorD;
 		GamePieceMotor	aGamePieceMotorR;
+		GamePieceMotor	aGamePieceMotorU;
 		GamePieceMotor	aGamePieceMotorL;
 		int		i;
 		int		j;
@@ -226,11 +226,11 @@ public class GameMasterController : MonoBehaviour
 			for (i = 0; i < 6; i++)
 			{
 				k = j * 6 + i;
-				aGamePieceMotor = (j <= 0) ? null : itsGameTable[k - 6];
-				aGamePieceMotorU = (i >= 5) ? null : itsGameTable[k + 1];
-				aGamePieceMotorR = (j >= 5) ? null : itsGameTable[k + 6];
+				aGamePieceMotorD = (j <= 0) ? null : itsGameTable[k - 6];
+				aGamePieceMotorR = (i >= 5) ? null : itsGameTable[k + 1];
+				aGamePieceMotorU = (j >= 5) ? null : itsGameTable[k + 6];
 				aGamePieceMotorL = (i <= 0) ? null : itsGameTable[k - 1];
-				itsGameTable[k].Setup(this, aGamePieceMotor, aGamePieceMotorU, aGamePieceMotorR, aGamePieceMotorL);
+				itsGameTable[k].Setup(this, aGamePieceMotorD, aGamePieceMotorR, aGamePieceMotorU, aGamePieceMotorL);
 			}
 		}
 	}

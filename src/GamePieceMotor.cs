@@ -123,13 +123,13 @@ public class GamePieceMotor : MonoBehaviour {
 		return Result;
 	}
 	
-	public void Setup(GameMasterController theOwner, GamePieceMotor theUp, GamePieceMotor theDown, GamePieceMotor theLeft, GamePieceMotor theRight) {
+	public void Setup(GameMasterController theOwner, GamePieceMotor theDown, GamePieceMotor theRight, GamePieceMotor theUp, GamePieceMotor theLeft) {
 		itsOwner			= theOwner;
 		
-		itsNeighbor[0]		= theUp;
-		itsNeighbor[1]		= theRight;
-		itsNeighbor[2]		= theDown;
-		itsNeighbor[3]		= theLeft;
+		itsNeighbor[0]		= theDown;
+		itsNeighbor[1]		= theLeft;
+		itsNeighbor[2]		= theRight;
+		itsNeighbor[3]		= theUp;
 	}
 	
 	public void ShowPiece(bool theDirection) {
