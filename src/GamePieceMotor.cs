@@ -53,11 +53,11 @@ public class GamePieceMotor : MonoBehaviour {
 
 		itsTransform = transform;
 		
-		Vector3 vAsset;
+		Vector3 vPosition;
 		
-		vAsset = itsTransform.position;
-		vAsset.z = 100;
-		itsTransform.position = vAsset;
+		vPosition = itsTransform.position;
+		vPosition.z = 100;
+		itsTransform.position = vPosition;
 		
 		itsAudio		= GetComponent<AudioSource>();
 		
@@ -134,11 +134,11 @@ public class GamePieceMotor : MonoBehaviour {
 	
 	public void ShowPiece(bool theDirection) {
 		// Position
-		Vector3 vAsset;
+		Vector3 vPosition;
 		
-		vAsset = itsTransform.position;
-		vAsset.z = 0;
-		itsTransform.position = vAsset;
+		vPosition = itsTransform.position;
+		vPosition.z = 0;
+		itsTransform.position = vPosition;
 
 		// AngleBy Status
 		if(theDirection) {
@@ -154,11 +154,11 @@ public class GamePieceMotor : MonoBehaviour {
 	
 	public void HidePiece() {
 		// Position
-		Vector3 vAsset;
+		Vector3 vPosition;
 		
-		vAsset = itsTransform.position;
-		vAsset.z = -100;
-		itsTransform.position = vAsset;
+		vPosition = itsTransform.position;
+		vPosition.z = -100;
+		itsTransform.position = vPosition;
 
 		// Rotate
 		itsTransform.eulerAngles	= new Vector3(0,0,0);
