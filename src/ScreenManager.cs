@@ -65,8 +65,8 @@ public class ScreenManager : MonoBehaviour {
 				theScreenManagerGuis = FindObjectsOfType<ScreenManagerGui>();
 				
 				if(theScreenManagerGuis != null) {
-					foreach(ScreenManagerGui theScreenManagerGuia in theScreenManagerGuis)
-						theScreenManagerGuia.ChangeMatrix(GetGuiMatrix(Vector2.zero, 1, 0));
+					foreach(ScreenManagerGui theScreenManagerGui in theScreenManagerGuis)
+						theScreenManagerGui.ChangeMatrix(GetGuiMatrix(Vector2.zero, 1, 0));
 				}
 			}
 			
@@ -98,9 +98,9 @@ public class ScreenManager : MonoBehaviour {
 				itsGuiView		= new Vector2(Percent, 1);// Display Rate
 			} else {
 				itsGuiScale		= (1.0f*itsCurrentWidth)/itsStandardWidth;// gui Scale
-				float Perce		= ((itsStandardHeight*itsGuiScale))/itsCurrentHeight;
-				itsGuiOffset	= new Vector2(0, (1-Perce)/2);
-				itsGuiView		= new Vector2(1, Perce);// Display Rate
+				float Percent	= ((itsStandardHeight*itsGuiScale))/itsCurrentHeight;
+				itsGuiOffset	= new Vector2(0, (1-Percent)/2);
+				itsGuiView		= new Vector2(1, Percent);// Display Rate
 			}
 		}
 	}
