@@ -7,11 +7,11 @@ public class AiPlayer1 : AiPlayer {
 
 	protected override void AiPlayerTurn( int theTurnDirection) {
 		GamePieceMotor	aPiece=null;
-		int	aTryCount, aStartTime, i;
+		int	aTryCount, aStartIndex, i;
 		aTryCount = 0;
-		aStartTime = UnityEngine.Random.Range( 0, 36);
+		aStartIndex = UnityEngine.Random.Range( 0, 36);
 		for( i=0; i<36; ++i) {
-			aPiece = itsGameTable[( i + aStartTime)%36];
+			aPiece = itsGameTable[( i + aStartIndex)%36];
 			if( aPiece.GetDirection() == theTurnDirection) {
 				if( aPiece.SelectPiece()) {
 					++aTryCount;

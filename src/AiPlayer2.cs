@@ -16,7 +16,7 @@ private	int[]	itsTestTableY;
 		GamePieceMotor	aPiece=null;
 		int	
 			aForecast, 
-			aMaxForecast, aTargetIndex, aStartTime, 
+			aMaxForecast, aTargetIndex, aStartIndex, 
 			aMod6, aMod36, aCount, aIndex;
 		for( aCount=0; aCount<6; ++aCount) {
 			itsTestTableX[aCount] = 0;
@@ -43,9 +43,9 @@ private	int[]	itsTestTableY;
 		}
 		aMaxForecast = -99;
 		aTargetIndex = -1;
-		aStartTime   = UnityEngine.Random.Range( 0, 36);
+		aStartIndex  = UnityEngine.Random.Range( 0, 36);
 		for( aCount=0; aCount<36; ++aCount) {
-			aIndex = ( aCount + aStartTime)%36;
+			aIndex = ( aCount + aStartIndex)%36;
 			aMod6  = aIndex%6;
 			aMod36 = aIndex/6;
 			aPiece = itsGameTable[aIndex];

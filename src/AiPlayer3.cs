@@ -19,7 +19,7 @@ private	float		itsStartTime;
 	protected override void AiPlayerTurn( int theTurnDirection) {
 		int[]	aPieceTable=null;
 		int	
-			i, aTurnCount, aMyTurnCount, aOtherTurnCount, 
+			i, aTurnCount, aPieceCount, aOtherTurnCount, 
 			aMax, aForecastDepth, aForecast, 
 			aTargetCount, aIndex, aTargetIndex;
 		Vector2	aTestScore;
@@ -38,15 +38,15 @@ private	float		itsStartTime;
 				}
 			}
 		}
-		aMyTurnCount = aTurnCount + aOtherTurnCount;
+		aPieceCount = aTurnCount + aOtherTurnCount;
 		if( 0 < aTurnCount) {
 			if( 1 < aTurnCount) {
-				if( aMyTurnCount < 19) {
+				if( aPieceCount < 19) {
 					aForecastDepth = 10;
 				} else {
 					aForecastDepth = 1;
 				}
-				if( aMyTurnCount < 28) {
+				if( aPieceCount < 28) {
 					aTargetCount = UnityEngine.Random.Range( 0, aTurnCount);
 					aMax = -99;
 					aTargetIndex = 0;
@@ -105,7 +105,7 @@ private	float		itsStartTime;
 		Vector2	aScore = Vector2.zero;
 		int[]	aPieceTable=null;
 		int	
-			aMod5, aModX, aStatus, 
+			aColumn, aRow, aStatus, 
 			i, aLocation1, aLocation2;
 
 		if( thePieceTable[theTargetIndex] == theTurnDirection) {
@@ -113,17 +113,17 @@ private	float		itsStartTime;
 			aPieceTable = new int[36];
 			for( i=0; i<36; ++i) aPieceTable[i] = thePieceTable[i];
 			aPieceTable[theTargetIndex] = -1;
-			aMod5 = theTargetIndex % 6;
-			aModX = theTargetIndex / 6;
+			aColumn = theTargetIndex % 6;
+			aRow = theTargetIndex / 6;
 			for( i=0; i<6; ++i) {
-				aLocation1 = i*6 + aMod5;
+				aLocation1 = i*6 + aColumn;
 				aStatus = aPieceTable[ aLocation1];
 				if( 0 <= aStatus) {
 					aScore += new Vector2( 2, 2);
 					aPieceTable[ aLocation1] = 
 						(aStatus == 0) ? 1 : 0;
 				}
-				aLocation2 = aModX*6 + i;
+				aLocation2 = aRow*6 + i;
 				aStatus = aPieceTable[ aLocation2];
 				if( 0 <= aStatus) {
 					aScore += new Vector2( 2, 2);
